@@ -123,9 +123,9 @@ namespace ERP
                     new MyMessageForm().Information_Message(this, "No Location Found. Please ON your GPS with high accuracy or ON GPS with Google location accuracy. Please go to setting > location >set high accuracy or ON google location accuracy .");
                     try
                     {
-                        var intent = new Intent(Android.Provider.Settings.ActionLocationSourceSettings);
-                        intent.SetFlags(ActivityFlags.NewTask);
-                        StartActivity(intent);
+                        var settings_intent = new Intent(Android.Provider.Settings.ActionLocationSourceSettings);
+                        settings_intent.SetFlags(ActivityFlags.NewTask);
+                        StartActivity(settings_intent);
                     }
                     catch { }
                     return;
@@ -382,8 +382,6 @@ namespace ERP
                 else if (requestCode == 2 && ((int)resultCode) == -1)
                 {
                     _user_image.SetImageURI(data.Data);
-                    // Only a gallery pick sets is_photo_changed. A cropped camera image is shown
-                    // but is not uploaded by Get_User_Object.
                     is_photo_changed = true;
                 }
                 else if (requestCode == 1)
@@ -392,6 +390,7 @@ namespace ERP
                     {
                         Bitmap bitmap = (Bitmap)data.GetParcelableExtra("data");
                         _user_image.SetImageBitmap(bitmap);
+                        is_photo_changed = true;
                     }
                 }
                 else if (requestCode == 4)

@@ -17,7 +17,7 @@ namespace ERP
     /// Entry screen. If a stored login user already exists, it goes straight to sign-in. Otherwise
     /// it offers to sign in or to set up a company.
     /// </summary>
-    [Activity(Label = "Brightline Mobile", ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
+    [Activity(Label = "Brightline Mobile", MainLauncher = true, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class LT_Welcome_Activity : Activity
     {
         Button btn_no, btn_yes;
