@@ -26,12 +26,10 @@ while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         switch (w[0])
         {
             case "tap":
-                Dialog dialog = Host.Dialogs.LastOrDefault();
-                if (dialog == null) Host.Current.Find(w[1]).PerformClick();
-                else if (dialog.Find(w[1]) != null) dialog.Find(w[1]).PerformClick();
-                else dialog.Tap(w[1]);
+                if (Host.Find(w[1]) is Android.Views.View view) view.PerformClick();
+                else Host.Dialogs.Last().Tap(w[1]);
                 break;
-            case "type": ((TextView)Host.Current.Find(w[1])).Text = string.Join(" ", w.Skip(2)); break;
+            case "type": ((TextView)Host.Find(w[1])).Text = string.Join(" ", w.Skip(2)); break;
             case "back": Host.Back(); break;
             case "start":
                 var intent = new Intent(null, app.GetType("ERP." + w[1], true));
@@ -66,12 +64,11 @@ void Print()
 {
     Activity screen = Host.Current;
     Console.WriteLine("== " + (screen == null ? "(no screen)" : screen.GetType().GetCustomAttribute<ActivityAttribute>().Label) + " ==");
-    foreach (var v in screen?.Find("map") is MapView map ? map.Map.Markers : Enumerable.Empty<Marker>())
-        Console.WriteLine($"  marker \"{v.Title}\" at {v.Position.Latitude}, {v.Position.Longitude}");
     foreach (var v in screen?.Views ?? Enumerable.Empty<Android.Views.View>())
     {
         if (v is TextView text) Console.WriteLine($"  {v.IdName}: {text.Text}");
         if (v is ImageView image) Console.WriteLine($"  {v.IdName}: " + (image.Drawable is Android.Graphics.Drawables.BitmapDrawable b ? $"{image.Source} {b.Bitmap.Width}x{b.Bitmap.Height}" : "(none)"));
+        if (v is MapView map) foreach (var m in map.Map.Markers) Console.WriteLine($"  marker \"{m.Title}\" at {m.Position.Latitude}, {m.Position.Longitude}");
     }
     foreach (var d in Host.Dialogs)
         Console.WriteLine($"  [dialog] {d.Title}: {d.Message} " + string.Join(" ", d.Buttons.Keys.Concat(d.Views.OfType<Button>().Select(b => b.IdName)).Select(b => "[" + b + "]")));

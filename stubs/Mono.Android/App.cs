@@ -20,7 +20,7 @@ namespace Android.App
         public ConfigChanges ConfigurationChanges { get; set; }
     }
 
-    public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+    public enum Result { Canceled = 0, Ok = -1 }
 
     public class ActionBar
     {
@@ -106,6 +106,8 @@ namespace Android.App
         public static readonly List<Asked> Asks = new List<Asked>();
         public static LocationManager Location = new LocationManager();
         public static Activity Current => Activities.LastOrDefault();
+        /// <summary>A view of the open dialog, else of the screen.</summary>
+        public static View Find(string id) => Dialogs.LastOrDefault()?.Find(id) ?? Current?.Find(id);
 
         public static Activity Launch(Assembly app) =>
             Start(new Intent(null, app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)));

@@ -37,7 +37,7 @@ namespace ERP.Tests
 
         static LT_User_BO Record() => new LT_WebService_Access().Get_Lt_User_Info(new LT_User_BO { _cc = "1", _id = "u1001", _dept = "0", _loc = "0", _op = 2 })[0];
         static Activity Open() => Phone.Start<LT_User_Setup_Own_Activity>();
-        static ImageView Image(string id) => (ImageView)Phone.View(id);
+        static ImageView Image(string id) => (ImageView)Host.Find(id);
 
         /// <summary>Send, Yes, and the message the screen ends on.</summary>
         static string Send()
@@ -124,14 +124,14 @@ namespace ERP.Tests
             Host.Location.SetTestProviderLocation(LocationManager.GpsProvider, new Location(LocationManager.GpsProvider) { Latitude = 23.81, Longitude = 90.41 });
             Phone.Tap("btn_loc");
             Assert.True(Phone.Until(() => Host.Current is LT_Location_LatLng_On_Map_Activity));
-            GoogleMap map = ((MapView)Phone.View("map")).Map;
+            GoogleMap map = ((MapView)Host.Find("map")).Map;
             Assert.Equal(("Rahim Uddin", 23.81, 90.41), (map.Markers[0].Title, map.Markers[0].Position.Latitude, map.Markers[0].Position.Longitude));
             lock (Host.Ui) map.Tap(new LatLng(23.8, 90.42));
             Phone.Tap("btn_ok");
             Assert.Equal(("23.8", "90.42"), (Phone.Text("et_off_lat"), Phone.Text("et_off_lng")));
 
             Phone.Tap("btn_loc");
-            Assert.Equal(23.8, ((MapView)Phone.View("map")).Map.Markers[0].Position.Latitude);
+            Assert.Equal(23.8, ((MapView)Host.Find("map")).Map.Markers[0].Position.Latitude);
             Host.Back();
             Assert.Equal("23.8", Phone.Text("et_off_lat"));
         }

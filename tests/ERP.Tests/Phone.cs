@@ -30,10 +30,9 @@ namespace ERP.Tests
         }
 
         public static Dialog Dialog => Host.Dialogs.LastOrDefault();
-        public static Android.Views.View View(string id) => Dialog?.Find(id) ?? Host.Current.Find(id);
-        public static string Text(string id) => ((TextView)View(id)).Text;
-        public static void Tap(string id) { lock (Host.Ui) View(id).PerformClick(); }
-        public static void Type(string id, string text) { lock (Host.Ui) ((TextView)View(id)).Text = text; }
+        public static string Text(string id) => ((TextView)Host.Find(id)).Text;
+        public static void Tap(string id) { lock (Host.Ui) Host.Find(id).PerformClick(); }
+        public static void Type(string id, string text) { lock (Host.Ui) ((TextView)Host.Find(id)).Text = text; }
 
         /// <summary>Waits for the app's own threads to bring the screen to done.</summary>
         public static bool Until(Func<bool> done)
