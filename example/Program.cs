@@ -56,9 +56,11 @@ void Do(Action command)
 {
     try { lock (Host.Ui) command(); }
     catch (Exception e) { Console.WriteLine("! " + e.Message); }
-    for (int i = 0; i < 100 && (i < 4 || Host.Dialogs.Any(d => d is ProgressDialog)); i++) Thread.Sleep(50);
+    for (int i = 0; i < 100 && (i < 4 || Busy()); i++) Thread.Sleep(50);
     lock (Host.Ui) Print();
 }
+
+bool Busy() { lock (Host.Ui) return Host.Dialogs.Any(d => d is ProgressDialog); }
 
 void Print()
 {
