@@ -334,9 +334,9 @@ namespace ERP
         {
             try
             {
-                // Only resets the preview. is_photo_changed is not cleared, so a photo chosen
-                // earlier can still be sent.
+                // Resets the preview and clears is_photo_changed, so the placeholder is not sent.
                 _user_image.SetImageResource(Resource.Drawable.no_photo);
+                is_photo_changed = false;
             }
             catch { }
         }
@@ -449,7 +449,7 @@ namespace ERP
                 WebRequest webRequest = WebRequest.Create(url);
                 webRequest.Timeout = 1200;
                 webRequest.Method = "HEAD";
-                webRequest.GetResponse();
+                webRequest.GetResponse().Close();
             }
             catch
             {

@@ -141,11 +141,11 @@ namespace ERP
                 {
                     foreach (BO.OR_Product_BO bo1 in MyStatic_Class._list_product_pbo)
                     {
-                        // Here the catalogue _pid is compared as a string with _prd_bo._pid. The
-                        // shared catalogue object itself is added and changed, not a copy.
+                        // Here the catalogue _pid is compared as a string with _prd_bo._pid. A copy
+                        // of the shared catalogue entry is changed and added, not the entry itself.
                         if (_prd_bo._pid.ToString() == bo1._pid)
                         {
-                            bo = bo1;
+                            bo = JsonConvert.DeserializeObject<BO.OR_Product_BO>(JsonConvert.SerializeObject(bo1));
                             bo._sales_rate = new MyCommon_BLL().Convert_Decimal_Value(et_rate.Text.Trim());
                             bo._net_rate = new MyCommon_BLL().Convert_Decimal_Value(et_net_rate.Text.Trim());
                             bo._qty = new MyCommon_BLL().Convert_Decimal_Value(et_sale_qty.Text.Trim());

@@ -66,7 +66,8 @@ namespace ERP.Tests
             Phone.Tap("btn_order");
             Assert.Equal("Product added succesfully.", Host.Toasts.Last());
             Assert.Null(Host.Current);
-            Assert.Same(MyStatic_Class._list_product_pbo[0], MyStatic_Class._sales_order._product_list.Single());
+            Assert.Equal(3, MyStatic_Class._sales_order._product_list.Single()._qty);
+            Assert.Equal(0, MyStatic_Class._list_product_pbo[0]._qty);
 
             Open(Product("P1", 3));
             Phone.Type("et_sales_qty", "6");
