@@ -374,12 +374,12 @@ namespace ERP
             try
             {
                 base.OnActivityResult(requestCode, resultCode, data);
-                // -1 is Result.Ok. A successful capture goes straight to cropping.
-                if (requestCode == 0 && ((int)resultCode) == -1)
+                // A successful capture goes straight to cropping.
+                if (requestCode == 0 && resultCode == Result.Ok)
                 {
                     Crop_Image();
                 }
-                else if (requestCode == 2 && ((int)resultCode) == -1)
+                else if (requestCode == 2 && resultCode == Result.Ok)
                 {
                     _user_image.SetImageURI(data.Data);
                     is_photo_changed = true;
