@@ -274,8 +274,7 @@ namespace ERP
                                 // still reports success. Note this download runs on the UI thread.
                                 using (var web_client = new WebClient())
                                 {
-                                    byte[] tempImg = web_client.DownloadData(new System.Uri(new MyCommon_BLL().Get_User_Image_URL(_me)));
-                                    _me._user_image = tempImg;
+                                    _me._user_image = web_client.DownloadData(new System.Uri(new MyCommon_BLL().Get_User_Image_URL(_me)));
                                     // Deletes all rows before inserting, so exactly one login user
                                     // row is kept.
                                     new DataBase().LT_User_Access_BO_Delete_All();
@@ -307,7 +306,7 @@ namespace ERP
                 Intent intent = new Intent(MediaStore.ActionImageCapture);
                 // A GUID file name keeps each capture unique. The uri is stored in a field because
                 // Crop_Image reads it later, after the camera returns.
-                file = new Java.IO.File(Android.OS.Environment.ExternalStorageDirectory, "file_" + Guid.NewGuid().ToString() + "");
+                file = new Java.IO.File(Android.OS.Environment.ExternalStorageDirectory, "file_" + Guid.NewGuid().ToString());
                 uri = Android.Net.Uri.FromFile(file);
                 intent.PutExtra(MediaStore.ExtraOutput, uri);
                 intent.PutExtra("return-data", true);  
@@ -502,8 +501,7 @@ namespace ERP
                     image.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
                     // Only the 130x160 resized bytes are sent. The JPEG written to the stream
                     // above is never used.
-                    byte[] bb = new MyCommon_BLL().ResizeImageAndroid(image, 130, 160);
-                    bo._img_byte = bb;
+                    bo._img_byte = new MyCommon_BLL().ResizeImageAndroid(image, 130, 160);
 
                 }
             }
