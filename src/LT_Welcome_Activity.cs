@@ -42,8 +42,8 @@ namespace ERP
                 // to it.
                 if (list_ual.Count > 0)
                 {
-                    Intent v = new Intent(this, typeof(UserLoging_Activity));
-                    StartActivity(v);
+                    Intent intent = new Intent(this, typeof(UserLoging_Activity));
+                    StartActivity(intent);
                 }
             }
             catch(Exception ex) { }
@@ -66,8 +66,8 @@ namespace ERP
 
         private void Btn_yes_Click(object sender, EventArgs e)
         {
-            Intent v = new Intent(this, typeof(UserLoging_Activity));
-            StartActivity(v);
+            Intent intent = new Intent(this, typeof(UserLoging_Activity));
+            StartActivity(intent);
         }
 
         /// <summary>
@@ -91,8 +91,8 @@ namespace ERP
                 }
             }
             catch(Exception ex) { }
-            Intent c = new Intent(this, typeof(LT_Company_Setup_Activity));
-            StartActivity(c);
+            Intent intent = new Intent(this, typeof(LT_Company_Setup_Activity));
+            StartActivity(intent);
 
         }
     }

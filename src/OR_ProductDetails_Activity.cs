@@ -187,11 +187,11 @@ namespace ERP
             {
                 decimal total_amount = new MyCommon_BLL().Convert_Decimal_Value(et_rate.Text.Trim()) * new MyCommon_BLL().Convert_Decimal_Value(et_sale_qty.Text.Trim());
                 decimal total_discount = Math.Round((total_amount * (new MyCommon_BLL().Convert_Decimal_Value(et_discount.Text.Trim()) / 100)),2);
-                decimal d_as = total_amount - total_discount;
+                decimal sales_after_discount = total_amount - total_discount;
                 tv_total_sales_amount.Text = Math.Round(total_amount, 2).ToString("N2");
                 tv_total_discount_amount.Text = Math.Round(total_discount, 2).ToString("N2");
-                tv_sales_after_discount.Text = Math.Round(d_as, 2).ToString("N2");
-                tv_net_sales_amount.Text = Math.Round(d_as, 2).ToString("N2");
+                tv_sales_after_discount.Text = Math.Round(sales_after_discount, 2).ToString("N2");
+                tv_net_sales_amount.Text = Math.Round(sales_after_discount, 2).ToString("N2");
             }
             catch { }
         }
